@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public static class ExtensionMethods
+{
+
+    public static float Remap(this float value, float from1, float to1, float from2, float to2)
+    {
+        // This maps linearly, for example 5 from 0..10 to 0..100 gives 50. If from1 equals to1 it
+        // divides by zero.
+        return (value - from1) / (to1 - from1) * (to2 - from2) + from2;
+    }
+
+}
