@@ -38,7 +38,7 @@ public class ToggleLightInRange : MonoBehaviour
 
     public void PlayerSpawn(GameObject Player)
     {
-
+        trackObjects.Add(Player);
     }
 
     // Update is called once per frame
