@@ -15,7 +15,7 @@ static class Program
 {
     static void Main(string[] args)
     {
-        CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         Scenes.Register(args[0]);
         // Each line: "<seconds> <player id> <x> <z>" sets that player's axes 0 and 1 from then on; "<seconds> Space".
         var input = File.ReadAllLines(args[1]).Select(l => l.Split(' ', StringSplitOptions.RemoveEmptyEntries)).Where(w => w.Length > 1).ToList();

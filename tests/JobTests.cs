@@ -48,6 +48,15 @@ public class JobTests
 
     static Character Player(int id) => Object.FindObjectsOfType<Character>().Single(c => c.playerId == id);
     static void Place(int id, float x, float z) => Player(id).transform.position = new Vector3(x, 0, z);
+    // A second into the round, so that each light may score at once.
+    static void HumansOneAndTwoTogether()
+    {
+        Load(1);
+        Run(1);
+        Place(1, 3, 4);
+        Place(2, 3.5f, 4);
+    }
+
     static void Near(Vector3 expected, Vector3 actual) => Assert.True(Vector3.Distance(expected, actual) < 0.01f, $"{actual} is not {expected}");
 
     // The leaderboard rows that hold an entry: position, score and the sprite's name.
@@ -156,10 +165,7 @@ public class JobTests
     [Fact]
     public void TwoHumansTogetherScoreOnceASecondEach()
     {
-        Load(1);
-        Run(1);
-        Place(1, 3, 4);
-        Place(2, 3.5f, 4);
+        HumansOneAndTwoTogether();
         Run(2.5f);
         Assert.Equal(6, Data.score);
         Assert.Equal(0.3f, Data.PacPower, 3);
@@ -170,10 +176,7 @@ public class JobTests
     [Fact]
     public void APointShowsAPopupForAWhileAndTheHudScore()
     {
-        Load(1);
-        Run(1);
-        Place(1, 3, 4);
-        Place(2, 3.5f, 4);
+        HumansOneAndTwoTogether();
         Assert.Contains("event:/VFX/Effects/getPoint", Run(1 / 60f));
         Assert.Equal(new[] { "+1", "+1" }, Object.FindObjectsOfType<ScoreText>().Select(p => p.GetComponentInChildren<TMP_Text>().text));
         Assert.Equal("Score: 2", Object.FindObjectOfType<GameUI>().scoreText.text);
@@ -200,10 +203,7 @@ public class JobTests
     [Fact]
     public void TwentyLightGainsTurnOnPacPowerWhichDrains()
     {
-        Load(1);
-        Run(1);
-        Place(1, 3, 4);
-        Place(2, 3.5f, 4);
+        HumansOneAndTwoTogether();
         Assert.Contains("PAC POWA!", Run(15, () => Data.pacPowerIsActive));
         Assert.Equal(20, Data.score);
         Run(4.5f);
