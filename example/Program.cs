@@ -55,10 +55,8 @@ static class Program
         line += " | spotlight " + (Object.FindObjectOfType<ToggleLightInRange>().parentLight.GetComponent<Light>().enabled ? "on" : "off");
         var ready = Object.FindObjectOfType<Destroyer>();
         if (ready != null) line += " | " + ready.GetComponent<TMP_Text>().text;
-        // The leaderboard rows, once shown: position, the player's sprite and score.
-        foreach (var row in Object.FindObjectsOfType<PlayerUIBar>().Select(b => b.transform))
-            if (row.GetChild(0).GetComponent<TMP_Text>().text != null)
-                line += $" | #{row.GetChild(0).GetComponent<TMP_Text>().text} {row.GetChild(2).GetComponent<Image>().sprite.name}: {row.GetChild(1).GetComponent<TMP_Text>().text}";
+        // The leaderboard rows, once shown.
+        foreach (var row in Scenes.Rows()) line += " | #" + row;
         return line;
     }
 }

@@ -114,6 +114,11 @@ public static class Scenes
         }
     }
 
+    // The leaderboard rows that hold an entry, as built above: "position score sprite".
+    public static string[] Rows() => Object.FindObjectsOfType<PlayerUIBar>().Select(b => b.transform)
+        .Where(r => r.GetChild(0).GetComponent<TMP_Text>().text != null)
+        .Select(r => $"{r.GetChild(0).GetComponent<TMP_Text>().text} {r.GetChild(1).GetComponent<TMP_Text>().text} {r.GetChild(2).GetComponent<Image>().sprite.name}").ToArray();
+
     static GameObject Character<T>(string name) where T : Character, new()
     {
         var go = new GameObject(name);

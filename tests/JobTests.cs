@@ -59,11 +59,6 @@ public class JobTests
 
     static void Near(Vector3 expected, Vector3 actual) => Assert.True(Vector3.Distance(expected, actual) < 0.01f, $"{actual} is not {expected}");
 
-    // The leaderboard rows that hold an entry: position, score and the sprite's name.
-    static string[] Rows() => Object.FindObjectsOfType<PlayerUIBar>().Select(b => b.transform)
-        .Where(r => r.GetChild(0).GetComponent<TMP_Text>().text != null)
-        .Select(r => $"{r.GetChild(0).GetComponent<TMP_Text>().text} {r.GetChild(1).GetComponent<TMP_Text>().text} {r.GetChild(2).GetComponent<Image>().sprite.name}").ToArray();
-
     [Fact]
     public void RemapMapsOneRangeOntoAnother() => Assert.Equal(150f, 15f.Remap(10, 20, 100, 200));
 
@@ -235,7 +230,7 @@ public class JobTests
         Run(0.1f);
         Assert.False(Data.isPlaying);
         Assert.Empty(Object.FindObjectsOfType<Human>());
-        Assert.Equal(new[] { "1 30 player0", "2 0 player1", "3 0 player3", "4 0 player2" }, Rows());
+        Assert.Equal(new[] { "1 30 player0", "2 0 player1", "3 0 player3", "4 0 player2" }, Scenes.Rows());
     }
 
     [Fact]
@@ -250,7 +245,7 @@ public class JobTests
         Run(0.1f);
         GameManager.gm.EndGame();
         Run(0.1f);
-        Assert.Equal(new[] { "1 5 player1", "2 2 player3" }, Rows());
+        Assert.Equal(new[] { "1 5 player1", "2 2 player3" }, Scenes.Rows());
         var board = Leaderboardscript.lb;
         Run(9.8f);
         Assert.Same(board, Leaderboardscript.lb);
