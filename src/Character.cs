@@ -86,6 +86,7 @@ public abstract class Character : MonoBehaviour
         if (!GameManager.gm.gameData.isPlaying)
         {
             player.StopVibration();
+            fmodfootStepEvent.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
             return;
         }
         
@@ -182,6 +183,12 @@ public abstract class Character : MonoBehaviour
     private void OnCollisionStay(Collision collision)
     {
         frameColliding = Time.frameCount;
+    }
+
+    private void OnDestroy()
+    {
+        fmodfootStepEvent.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
+        fmodfootStepEvent.release();
     }
 
     public void IncreaseScore(int value = 1)

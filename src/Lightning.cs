@@ -33,10 +33,6 @@ public class Lightning : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        // This parameter handle is kept, but the sound itself is played through PlayOneShot.
-        RuntimeManager.CreateInstance(lightningSound).getParameter("intensity", out intensity);
-
-
         flashes = new Flash[numberOfSimultaneousLightningLoops];
         l = GetComponent<Light>();
 
@@ -50,7 +46,7 @@ public class Lightning : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Intensity is rebuilt from zero every frame as the sum of all the active flashes.
+        // Intensity is rebuilt from zero every frame as the sum of all the active flashes, times strength.
         l.intensity = 0;
         for (int i = 0; i < numberOfSimultaneousLightningLoops; i++)
         {
@@ -62,12 +58,11 @@ public class Lightning : MonoBehaviour
 
                 float f = lightFlashCurve.Evaluate(flashes[i].time / flashDuration);
                 l.intensity += f * flashes[i].strength*0.8f + 0.05f * f * Mathf.PerlinNoise(flashes[i].randomOffset, flashes[i].time * 12) + 0.1f * f * Mathf.PerlinNoise(flashes[i].randomOffset, flashes[i].time * 6);
-                // Multiplying here scales the running total, so slots added earlier are multiplied
-                // again by later ones.
-                l.intensity *= strength;
                 
             }
         }
+        // The sum is scaled by strength once, after every slot has been added.
+        l.intensity *= strength;
     }
 
   
@@ -82,8 +77,12 @@ public class Lightning : MonoBehaviour
             yield return new WaitForSeconds(Random.Range(minMaxRandomTime.x, minMaxRandomTime.y));
             var s = strengthRandomDistribution.Evaluate(Random.value);
 
+            // Each strike plays its own instance of the sound, with the strike's strength as its intensity.
+            var thunder = RuntimeManager.CreateInstance(lightningSound);
+            thunder.getParameter("intensity", out intensity);
             intensity.setValue(s);
-            RuntimeManager.PlayOneShot(lightningSound);
+            thunder.start();
+            thunder.release();
             // The light starts half a second after the sound is triggered.
             yield return new WaitForSeconds(0.5f);
             flashes[index].time = 0;

@@ -46,10 +46,9 @@ public class ToggleLightInRange : MonoBehaviour
     {
         if (trackObjects.Count > 0)
         {
-            for (int i = 0; i < trackObjects.Count; i++)
+            // Walking backwards, RemoveAt shifts only items already checked, so no null is skipped.
+            for (int i = trackObjects.Count - 1; i >= 0; i--)
             {
-                // RemoveAt shifts the next item into index i, which is then skipped, so two nulls
-                // in a row leave one behind until the next frame.
                 if (trackObjects[i] == null)
                 {
                     trackObjects.RemoveAt(i);

@@ -57,6 +57,9 @@ public class JobTests
         Place(2, 3.5f, 4);
     }
 
+    static EventInstance Footstep(Character c) =>
+        (EventInstance)typeof(Character).GetField("fmodfootStepEvent", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(c);
+
     static void Near(Vector3 expected, Vector3 actual) => Assert.True(Vector3.Distance(expected, actual) < 0.01f, $"{actual} is not {expected}");
 
     [Fact]
@@ -116,10 +119,9 @@ public class JobTests
     public void RumbleAndFootstepsFollowMovementUntilTheRoundEnds()
     {
         Load(1);
-        var footstep = typeof(Character).GetField("fmodfootStepEvent", BindingFlags.Instance | BindingFlags.NonPublic);
-        PLAYBACK_STATE Footstep()
+        PLAYBACK_STATE Playback()
         {
-            ((EventInstance)footstep.GetValue(Player(1))).getPlaybackState(out var state);
+            Footstep(Player(1)).getPlaybackState(out var state);
             return state;
         }
         float[] human = ReInput.players.GetPlayer(1).vibration, monster = ReInput.players.GetPlayer(0).vibration;
@@ -130,13 +132,16 @@ public class JobTests
         Assert.True(human[1] > 0.1f);
         Assert.True(monster[0] > 0.1f);
         Assert.Equal(monster[0], monster[1]);
-        Assert.Equal(PLAYBACK_STATE.PLAYING, Footstep());
+        Assert.Equal(PLAYBACK_STATE.PLAYING, Playback());
         Axis(1, 0, 0);
         Run(1);
-        Assert.Equal(PLAYBACK_STATE.STOPPED, Footstep());
+        Assert.Equal(PLAYBACK_STATE.STOPPED, Playback());
+        Axis(1, 1, 0);
+        Run(0.5f);
         GameManager.gm.EndGame();
         Run(0.1f);
         Assert.Equal(new float[2], monster);
+        Assert.Equal(PLAYBACK_STATE.STOPPED, Playback());
     }
 
     [Fact]
@@ -247,10 +252,12 @@ public class JobTests
         Run(0.1f);
         Assert.Equal(new[] { "1 5 player1", "2 2 player3" }, Scenes.Rows());
         var board = Leaderboardscript.lb;
+        var footstep = Footstep(Player(2));
         Run(9.8f);
         Assert.Same(board, Leaderboardscript.lb);
         Run(0.2f);
         Assert.True(board == null);
+        Assert.True(footstep.released);
         Assert.True(Data.isPlaying);
         Assert.Equal(3, Object.FindObjectsOfType<Human>().Length);
     }
@@ -280,11 +287,30 @@ public class JobTests
     public void LightningFlashesAfterItsThunder()
     {
         Load(1);
-        var light = Object.FindObjectOfType<Lightning>().GetComponent<Light>();
+        var lightning = Object.FindObjectOfType<Lightning>();
+        var light = lightning.GetComponent<Light>();
         float shown = Time.time;
         // The first second's idle flashes are over; after that only a flash lights the sky.
-        Assert.Contains("event:/Ambience/Thunder", Run(9, () => Time.time > shown + 1.1f && light.intensity > 0.5f));
+        var log = Run(9, () => Time.time > shown + 1.1f && light.intensity > 0.5f);
         Assert.True(light.intensity > 0.5f);
+        // The thunder is played with the strike's strength, which strengthRandomDistribution keeps between 0.5 and 1.
+        Assert.Matches(@"\[sound\] event:/Ambience/Thunder intensity (0\.[5-9]\d|1\.00)", log);
+        // Two flashes at once light the sky as much as each alone, added up.
+        var flashes = (Array)typeof(Lightning).GetField("flashes", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(lightning);
+        float Flashing(params int[] slots)
+        {
+            for (int i = 0; i < flashes.Length; i++)
+            {
+                object flash = flashes.GetValue(i);
+                flash.GetType().GetField("time").SetValue(flash, slots.Contains(i) ? 0.1f : lightning.flashDuration);
+                flash.GetType().GetField("strength").SetValue(flash, 1f);
+                flash.GetType().GetField("randomOffset").SetValue(flash, 0f);
+                flashes.SetValue(flash, i);
+            }
+            Engine.Frame();
+            return light.intensity;
+        }
+        Assert.Equal(Flashing(0) + Flashing(1), Flashing(0, 1), 3);
     }
 
     [Fact]
