@@ -82,7 +82,7 @@ public class GameManager : MonoBehaviour
     {
         gameData.isPlaying = false;
         Leaderboardscript.lb.gameObject.SetActive(true);
-        Leaderboardscript.lb.GetHighesScore();
+        Leaderboardscript.lb.GetHighestScore();
         // The leaderboard stays up for 10 seconds before scene 1 reloads.
         StartCoroutine(ReloadAfterDelay());
     }

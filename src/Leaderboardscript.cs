@@ -12,7 +12,7 @@ public class Leaderboardscript : MonoBehaviour
 
     private List<PlayerScore> playerInList = new List<PlayerScore>();
 
-    private List<PlayerScore> scortedScore = new List<PlayerScore>();
+    private List<PlayerScore> sortedScore = new List<PlayerScore>();
 
     void Awake()
     {
@@ -28,29 +28,28 @@ public class Leaderboardscript : MonoBehaviour
     /// </summary>
     public void addToLeaderboard(int id, int score)
     {
-        PlayerScore tmp = new PlayerScore
+        playerInList.Add(new PlayerScore
         {
             id = id,
             score = score
-        };
-        playerInList.Add(tmp);
+        });
     }
-    public void GetHighesScore()
+    public void GetHighestScore()
     {
         // Sorted by score from highest to lowest.
-        scortedScore = playerInList.OrderBy(o => -o.score).ToList();
+        sortedScore = playerInList.OrderBy(o => -o.score).ToList();
         SetLeaderboardBanner();
     }
     private void SetLeaderboardBanner()
     {
         // Only as many rows as there are both bars and entries are filled.
-        for (int i = 0; i < playerUIBar.Length && i < scortedScore.Count; i++)
+        for (int i = 0; i < playerUIBar.Length && i < sortedScore.Count; i++)
         {
             int position = i+1;
 
             // Player ids index playerImages directly, so every id must be smaller than the array
             // length.
-            playerUIBar[i].SetInfo(position.ToString(), scortedScore[i].score.ToString(), playerImages[scortedScore[i].id]);
+            playerUIBar[i].SetInfo(position.ToString(), sortedScore[i].score.ToString(), playerImages[sortedScore[i].id]);
         }
     }
     private struct PlayerScore
