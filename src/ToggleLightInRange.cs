@@ -4,7 +4,7 @@ using UnityEngine;
 public class ToggleLightInRange : MonoBehaviour
 {
     public GameObject parentLight;
-    Light LightReferance;
+    Light LightReference;
     Vector3 TargetCenter1, TargetCenter2;
     public List<GameObject> trackObjects;
 
@@ -15,7 +15,7 @@ public class ToggleLightInRange : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        LightReferance = parentLight.GetComponent<Light>();
+        LightReference = parentLight.GetComponent<Light>();
     }
 
     float Distance(int index1, int index2)
@@ -61,7 +61,7 @@ public class ToggleLightInRange : MonoBehaviour
         {
 
             // The position from this frame comes from the allInRange value set in the last frame.
-            if (LightReferance.enabled)
+            if (LightReference.enabled)
             {
                 if (allInRange && trackObjects.Count > 2)
                 {
@@ -93,18 +93,18 @@ public class ToggleLightInRange : MonoBehaviour
             {
                 allInRange = true;
                 PlayersCloseToEachOther();
-                LightReferance.enabled = true;
+                LightReference.enabled = true;
             }
             else if (Distance(0, 1) <= inRange || Distance(1, 2) <= inRange || Distance(0, 2) <= inRange)
             {
-                LightReferance.enabled = true;
+                LightReference.enabled = true;
                 PlayersCloseToEachOther();
                 allInRange = false;
             }
             else
             {
                 // Nobody is close together, so the spotlight is off.
-                LightReferance.enabled = false;
+                LightReference.enabled = false;
                 allInRange = false;
             }
         }
