@@ -86,16 +86,15 @@ public class PlayerLight : MonoBehaviour
         {
             LightRef.intensity = 0;
            
-            foreach (Transform transform in lightTargets)
+            foreach (Transform target in lightTargets)
             {
                 // Skipping the parent stops a player from lighting itself.
-                if(transform != this.transform.parent)
-                if (Distance(this.transform.position, transform.position, true) <= inRange)
+                if(target != this.transform.parent)
+                if (Distance(this.transform.position, target.position, true) <= inRange)
                 {
                         // Each nearby target adds 1 minus distance over range: at 0.5 away with a
                         // range of 2 it adds 0.75.
-                        float tmp = Mathf.Clamp01(Distance(this.transform.position, transform.position, true) / inRange);
-                        LightRef.intensity = LightRef.intensity + (1-tmp);
+                        LightRef.intensity += 1 - Mathf.Clamp01(Distance(this.transform.position, target.position, true) / inRange);
                  }
 
             }
