@@ -128,17 +128,17 @@ public abstract class Character : MonoBehaviour
 
         if(moveVector.x > 0)
         {
-            Vector3 tmp = anim.transform.localScale;
+            Vector3 scale = anim.transform.localScale;
             // The sprite is mirrored through the sign of scale.x, and its size is kept. Zero input
             // leaves the facing as it was.
-            tmp.x = Mathf.Abs(tmp.x);
-            anim.transform.localScale = tmp;
+            scale.x = Mathf.Abs(scale.x);
+            anim.transform.localScale = scale;
         }
         if (moveVector.x < 0)
         {
-            Vector3 tmp = anim.transform.localScale;
-            tmp.x = -Mathf.Abs(tmp.x);
-            anim.transform.localScale = tmp;
+            Vector3 scale = anim.transform.localScale;
+            scale.x = -Mathf.Abs(scale.x);
+            anim.transform.localScale = scale;
         }
         anim.SetBool("IsMoving", (moveVector.magnitude > 0.01f));
 

@@ -16,9 +16,9 @@ public class Monster : Character
 
             IncreaseScore(10);
             Debug.Log(hit.name);
-            Character tmp = hit.GetComponent<Character>();
+            Character caught = hit.GetComponent<Character>();
             // The caught player's score is recorded before the object is destroyed.
-            Leaderboardscript.lb.addToLeaderboard(tmp.playerId, tmp.score);
+            Leaderboardscript.lb.addToLeaderboard(caught.playerId, caught.score);
             Destroy(hit);
             // Each catch is worth 10, so three catches reach 30 and end the round.
             if (score >= 30)
