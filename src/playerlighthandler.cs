@@ -18,12 +18,11 @@ public class PlayerLightHandler : MonoBehaviour
     {
         // The light is placed at height 1 above the player and parented to it, so it follows the
         // player.
-        GameObject tmpPlayerLight = Instantiate(PlayerLightPrefab, new Vector3(playerRef.transform.position.x, 1, playerRef.transform.position.z), Quaternion.identity);
-        tmpPlayerLight.transform.parent = playerRef.transform;
-        PlayerLight tmps = tmpPlayerLight.GetComponent<PlayerLight>();
+        GameObject playerLight = Instantiate(PlayerLightPrefab, new Vector3(playerRef.transform.position.x, 1, playerRef.transform.position.z), Quaternion.identity);
+        playerLight.transform.parent = playerRef.transform;
         
         // LightRef is set here as well as in PlayerLight.Start.
-        tmps.LightRef = tmpPlayerLight.GetComponentInChildren<Light>();
+        playerLight.GetComponent<PlayerLight>().LightRef = playerLight.GetComponentInChildren<Light>();
     }
 
 
