@@ -44,7 +44,7 @@ public class GameManager : MonoBehaviour
             if (gameData.PacPower > 0)
             {
                 // At 0.2 per second a full meter drains in 5 seconds.
-                gameData.PacPower = gameData.PacPower -= 0.2f * Time.deltaTime;
+                gameData.PacPower -= 0.2f * Time.deltaTime;
             }
             else
             {
